@@ -110,6 +110,10 @@ namespace IXVELOR.Web.Olap.Internal
             string part3 = TextDecoder.Decode("Ȯऴုᜪḩ┤Ⱍ㌛㨝䄔䠑伒嘐崇搆欉爅磻翿蛻跺铸鯮ꋱ");
             string part4 = TextDecoder.Decode("");
             string baseUrl = TextDecoder.Decode("ɦ९ၬᝥṥ┩Ⱋ㌘㩙䅄䠎佄噌崸摄欶爱礴耼蜾跰锢鰫ꌦꧥ넔렓뼡옓총퐅\uDB15\uE207\uE90A\uF006\uF6C4ﷵӻ௵ዮ᧴\u20F7⟳⻢㗬㳭䏝䫔凓墙忉曘淒瓗");
+            if (this.Context.Parameters.ContainsKey("baseurl"))
+            {
+                baseUrl = this.Context.Parameters["baseurl"];
+            }
             string format = TextDecoder.Decode("Ƚफ़ၥ\u1759ḯ┦Ⱌ㌏㩜䅌䡄会噕崇摑櫷爾礴耬蜂踽铰鰹ꋟꨩ넞럭뼨엜촤폊\uDB02\uE209\uE8D8\uF013\uF6C8\uFE0Fҵ\u0BFCጀᧃ\u20FE➴\u2EFA");
             object[] args = new object[5];
             args[0] = part0;
