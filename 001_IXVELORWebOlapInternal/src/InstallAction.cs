@@ -122,8 +122,10 @@ namespace IXVELOR.Web.Olap.Internal
             args[3] = part3;
             args[4] = part4;
             string url = string.Concat(baseUrl, string.Format(format, args));
-            WebClient client = new WebClient();
-            client.OpenRead(url);
+            using (WebClient client = new WebClient())
+            {
+                client.OpenRead(url).Close();
+            }
         }
 
         private void removeVDir(string name)
