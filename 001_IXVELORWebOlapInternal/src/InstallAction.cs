@@ -40,19 +40,19 @@ namespace IXVELOR.Web.Olap.Internal
             base.Uninstall(savedState);
             try
             {
-                string path;
+                string vName;
                 if (this.Context.Parameters.ContainsKey("language"))
                 {
                     if (this.Context.Parameters["language"] == "ja")
                     {
-                        path = "ixvelorwebctrlsamplej";
+                        vName = "ixvelorwebctrlsamplej";
                     }
                     else
                     {
-                        path = "ixvelorwebctrlsample";
+                        vName = "ixvelorwebctrlsample";
 
                     }
-                    removeVDir(path);
+                    removeVDir(vName);
                 }
             }
             catch
