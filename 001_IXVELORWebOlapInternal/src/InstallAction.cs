@@ -82,19 +82,19 @@ namespace IXVELOR.Web.Olap.Internal
                 if (this.Context.Parameters.ContainsKey("language"))
                 {
                     string vName;
-                    string sampleMsg;
+                    string subFolder;
                     if (this.Context.Parameters["language"] == "ja")
                     {
                         vName = "ixvelorwebctrlsamplej";
-                        sampleMsg = @"Visual Studio .NET Web コントロール for BI\sample";
+                        subFolder = @"Visual Studio .NET Web コントロール for BI\sample";
                     }
                     else
                     {
                         vName = "ixvelorwebctrlsample";
-                        sampleMsg = @"Visual Studio .NET Web Control for BI\sample";
+                        subFolder = @"Visual Studio .NET Web Control for BI\sample";
 
                     }
-                    createVDir(vName, sampleMsg);
+                    createVDir(vName, subFolder);
                 }
             }
             catch
